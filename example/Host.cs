@@ -21,6 +21,7 @@ public static class Host
     public static int Lengh;
     // The current scene's objects by name.
     public static readonly Dictionary<string, object> Scene = new Dictionary<string, object>();
+    static readonly string[] WordAssets = { "noun", "verb", "conjunction", "preposition", "prep" };
 
     public static void Main(string[] args)
     {
@@ -87,7 +88,7 @@ public static class Host
             Scene["maxtime"] = 60f;
             Scene["HP"] = 3;
             Scene["quiztype"] = Quiztype;
-            Scene["words"] = new[] { "noun", "verb", "conjunction", "preposition", "prep" }.Select(Asset).ToArray();
+            Scene["words"] = WordAssets.Select(Asset).ToArray();
             behaviour = new Quiz();
             var retry = new Button();
             retry.onClick.AddListener(((Quiz)behaviour).Retry);
@@ -95,7 +96,7 @@ public static class Host
         }
         else if (scene == "Sentence")
         {
-            foreach (var name in new[] { "noun", "verb", "conjunction", "preposition", "prep" }) Scene[name] = Asset(name);
+            foreach (var name in WordAssets) Scene[name] = Asset(name);
             Scene["Mainnoun"] = Mainnoun;
             Scene["lengh"] = Lengh;
             behaviour = new Sentence();
@@ -136,7 +137,7 @@ public static class Host
         if (Scene.ContainsKey("Start")) return "English/Japanese word quiz: press Enter to start\n";
         if (Active("Total")) return "\nTotal: " + Text("LastScoretext") + "   (r retry, q quit)\n";
         if (Active("WhitePanel")) return Text("StartCounttext") + "\n";
-        var time = Math.Max(0, Math.Ceiling(((Image)Scene["timeimage"]).fillAmount * 60f));
+        var time = Math.Max(0, Math.Ceiling(((Image)Scene["timeimage"]).fillAmount * (float)Scene["maxtime"]));
         var screen = "\nScore " + Text("Scoretext") + "  " + Text("Collectcounttext") + "  Hearts " + GameObject.FindGameObjectsWithTag("Hart").Length + "  Time " + time + "\n" + Text("Quiztext") + "\n";
         var choices = (Text[])Scene["buttontext"];
         for (int i = 0; i < 4; i++) screen += "  " + (i + 1) + ") " + choices[i].text + "\n";
