@@ -31,8 +31,8 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
+        internal static float time;
+        internal static int frameCount;
     }
 
     public class WaitForSeconds
