@@ -116,8 +116,8 @@ public static class Host
         return JsonSerializer.Deserialize<Word>(File.ReadAllText(path), new JsonSerializerOptions { IncludeFields = true });
     }
 
-    static string Text(string name) { return ((Text)Scene[name]).text; }
-    static bool Active(string name) { return ((GameObject)Scene[name]).activeSelf; }
+    public static string Text(string name) { return ((Text)Scene[name]).text; }
+    public static bool Active(string name) { return ((GameObject)Scene[name]).activeSelf; }
 
     static void Type(string line)
     {

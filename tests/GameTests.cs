@@ -4,14 +4,13 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Host;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class GameTests
 {
     static T Get<T>(string name) { return (T)Host.Scene[name]; }
-    static string Text(string name) { return Get<Text>(name).text; }
-    static bool Active(string name) { return Get<GameObject>(name).activeSelf; }
     static object Field(string name) { return typeof(Quiz).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Host.Scene["Quiz"]); }
 
     static void Run(float seconds)
