@@ -77,8 +77,10 @@ public class GameTests
     public void RightAnswerScoresThenNextQuestion()
     {
         StartMain();
-        var answer = Get<Text[]>("buttontext")[Right()].text;
-        Press(Right());
+        var right = Right();
+        var answer = Get<Text[]>("buttontext")[right].text;
+        Press(right);
+        Press(right);
         Run(0.25f);
         Assert.Equal(answer, Text("Answertext"));
         Assert.Equal("100", Text("Scoretext"));
@@ -101,6 +103,13 @@ public class GameTests
         Assert.Equal(0, Field("collectcount"));
         Assert.Equal(2, Field("HP"));
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("Hart").Length);
+        for (int miss = 0; miss < 2; miss++)
+        {
+            Run(1);
+            Press((Right() + 1) % 4);
+        }
+        Run(0.75f);
+        Assert.True(Active("Total"));
     }
 
     [Fact]

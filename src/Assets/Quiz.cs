@@ -70,7 +70,7 @@ public class Quiz : MonoBehaviour
         }
         Scoretext.text = score.ToString();
 
-        if (time <= 0)
+        if (time <= 0 || HP <= 0)
         {
             Invoke(nameof(GameSet),0.5f);
         }
@@ -164,6 +164,10 @@ public class Quiz : MonoBehaviour
 
     public void Collect()
     {
+        for (int i = 0; i < 4; i++)
+        {
+            button[i].onClick.RemoveAllListeners();
+        }
         if (quiztype == 1)
         {
             Answertext.text = Japanese;
@@ -193,6 +197,10 @@ public class Quiz : MonoBehaviour
 
     public void Miss()
     {
+        for (int i = 0; i < 4; i++)
+        {
+            button[i].onClick.RemoveAllListeners();
+        }
         if (quiztype == 1)
         {
             Answertext.text = Japanese;
