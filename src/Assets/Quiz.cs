@@ -66,7 +66,7 @@ public class Quiz : MonoBehaviour
         timeimage.fillAmount = time / maxtime;
         if (Isgamestart)
         {
-            time -= 1 * Time.deltaTime;
+            time -= Time.deltaTime;
         }
         Scoretext.text = score.ToString();
 
